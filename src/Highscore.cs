@@ -3,9 +3,6 @@ using BrickIt.Controllers;
 using BrickIt.Model;
 using iGUI;
 
-//REQUIRED NAMESPACES
-using iGUI.Integration;
-
 /// <summary>
 /// This script controls an iGUI Panel in Unity.
 /// </summary>

@@ -110,6 +110,7 @@ namespace BrickIt.Actors
             EffectTime = seconds;
             effectTimer = new Timer(1000);
             effectTimer.Elapsed += new System.Timers.ElapsedEventHandler(EffectTimerOnTick);
+            effectTimer.Start();
         }
 
         private void StopEffect()

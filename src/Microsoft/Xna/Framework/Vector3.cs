@@ -1,0 +1,16 @@
+namespace Microsoft.Xna.Framework
+{
+	public struct Vector3
+	{
+		public float X;
+		public float Y;
+		public float Z;
+
+		public Vector3 (float x, float y, float z)
+		{
+			X = x;
+			Y = y;
+			Z = z;
+		}
+	}
+}
