@@ -39,6 +39,7 @@ static class Fresh
         PlayerPrefs.SetInt("CurrentLevel", level);
         var game = new GamePage();
         game.Begin();
+        ItemController.SetRandom();
         return game;
     }
 
