@@ -22,6 +22,8 @@ static class Program
         PlayerPrefs.FilePath = "PlayerPrefs.txt";
         Time.deltaTime = 1f / 60;
         Scenes.Build(_scene = "Menu");
+        // The player shows the first frame before anyone can touch it.
+        Frame();
         string line;
         while ((line = Console.ReadLine()) != null)
         {
