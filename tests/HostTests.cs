@@ -42,9 +42,15 @@ public class HostTests
         return output;
     }
 
-    // Each life: launch straight up, dodge left, and let the ball fall.
-    static readonly string[] PlayToTheEnd = Enumerable.Repeat(new[] { "touch 100 100", "frames 200" }, 3)
-        .SelectMany(life => life).ToArray();
+    /// <summary>
+    /// Board 1 played to the end, then the commands. Each life: launch straight up, dodge left, and
+    /// let the ball fall.
+    /// </summary>
+    static string[] AfterAGame(params string[] commands)
+    {
+        var life = new[] { "touch 100 100", "frames 200" };
+        return new[] { "tile 1", "frames 5" }.Concat(life).Concat(life).Concat(life).Concat(commands).ToArray();
+    }
 
     [Fact]
     public void MenuShowsBoardsWithWinsLeft()
@@ -67,8 +73,8 @@ public class HostTests
     [Fact]
     public void TilesOpenHighscoresAndUnlockedBoardsOnly()
     {
-        string output = Output("jump", "tile 2", "frames 2", "show", "tile 1", "frames 5", "show", "button QUIT", "click button1",
-            "frames 1", "button QUIT", "frames 2", "tile 0", "frames 2", "show");
+        string output = Output("jump", "tile 2", "frames 2", "show", "tile 1", "frames 5", "show", "click button1", "button QUIT",
+            "frames 2", "tile 0", "frames 2", "show");
         Assert.StartsWith("unknown command: jump\n", output);
         var screens = Screens(output);
         Assert.StartsWith("scene: Menu", screens[0]);
@@ -129,10 +135,8 @@ public class HostTests
     [Fact]
     public void GameOverLeadsToHighscoresWhereANameIsAddedOrDropped()
     {
-        var screens = Host(new[] { "tile 1", "frames 5" }.Concat(PlayToTheEnd).Concat(new[]
-        {
-            "show", "button QUIT", "frames 2", "show", "type Ann", "frames 1", "button OK", "frames 2", "show"
-        }).ToArray());
+        var screens = Host(AfterAGame("show", "button QUIT", "frames 2", "show", "type Ann", "frames 1", "button OK",
+            "frames 2", "show"));
         Assert.Contains("label: GAME OVER", screens[0]);
         Assert.StartsWith("scene: Highscore", screens[1]);
         Assert.Contains("label: NEW HIGHSCORE", screens[1]);
@@ -141,10 +145,7 @@ public class HostTests
         Assert.Contains("listBox1: text \"\", background none, enabled", screens[2]);
 
         // A second game's score is dropped with CANCEL.
-        screens = Host(new[] { "tile 1", "frames 5" }.Concat(PlayToTheEnd).Concat(new[]
-        {
-            "button QUIT", "frames 2", "type Bob", "frames 1", "button CANCEL", "frames 2", "show", "tile 0"
-        }).ToArray());
+        screens = Host(AfterAGame("button QUIT", "frames 2", "type Bob", "frames 1", "button CANCEL", "frames 2", "show"));
         Assert.Contains("row 2: 50 - Ann", screens[0]);
         Assert.DoesNotContain("Bob", screens[0]);
         Assert.DoesNotContain("NEW HIGHSCORE", screens[0]);
@@ -153,11 +154,8 @@ public class HostTests
     [Fact]
     public void AFinishedGameShowsOneAdOnTheNextMenu()
     {
-        string output = Output(new[] { "frames 2", "tile 1", "frames 5" }.Concat(PlayToTheEnd).Concat(new[]
-        {
-            "button QUIT", "frames 2", "button CANCEL", "frames 2", "click button1", "frames 2", "tile 0", "frames 2",
-            "click button1", "frames 2"
-        }).ToArray());
+        string output = Output(AfterAGame("button QUIT", "frames 2", "button CANCEL", "frames 2", "click button1",
+            "frames 2", "tile 0", "frames 2", "click button1", "frames 2"));
         Assert.Single(output.Split('\n'), line => line == "ad: fullscreen");
         Assert.DoesNotContain("ad: fullscreen", Output("frames 2"));
     }
