@@ -190,7 +190,7 @@ namespace BrickIt
             return false;
         }
 
-        private static bool Overlaps(Vector2 position, Vector2 size, Vector2 otherPosition, float otherWidth, float otherHeight)
+        internal static bool Overlaps(Vector2 position, Vector2 size, Vector2 otherPosition, float otherWidth, float otherHeight)
         {
             return position.X < otherPosition.X + otherWidth && position.X + size.X > otherPosition.X &&
                    position.Y < otherPosition.Y + otherHeight && position.Y + size.Y > otherPosition.Y;

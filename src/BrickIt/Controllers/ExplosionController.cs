@@ -84,8 +84,7 @@ namespace BrickIt.Controllers
         {
             foreach (var explosion in _explosions)
             {
-                if (explosion.BEnabled)
-                    explosion.Draw(spriteBatch, _game.GamePaused);
+                explosion.Draw(spriteBatch, _game.GamePaused);
             }
         }
     }

@@ -56,13 +56,10 @@ namespace BrickIt.Controllers
 
         private void CheckShotCollision(ShootFire shot)
         {
+            var shotSize = new Vector2(Texture2DController.ShootFire.Width, Texture2DController.ShootFire.Height);
             foreach (var brick in _game.Mylevel.Bricks)
             {
-                if (brick.Enabled &&
-                    shot.Position.X < brick.Position.X + brick.Width &&
-                    shot.Position.X + Texture2DController.ShootFire.Width > brick.Position.X &&
-                    shot.Position.Y < brick.Position.Y + brick.Height &&
-                    shot.Position.Y + Texture2DController.ShootFire.Height > brick.Position.Y)
+                if (brick.Enabled && GamePage.Overlaps(shot.Position, shotSize, brick.Position, brick.Width, brick.Height))
                 {
                     shot.Enabled = false;
                     _game.HitBrick(brick, false);
