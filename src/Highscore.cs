@@ -99,7 +99,7 @@ public class Highscore : MonoBehaviour
     private string GetHighscoreString(int number)
     {
         var highscores = HighscoreController.GetHighScores();
-        if (highscores.Count - 1 > number)
+        if (highscores.Count > number)
         {
             var highScore = highscores[number];
             if (highScore.Score < 8)

@@ -1,4 +1,6 @@
+using System;
 using System.Collections.Generic;
+using System.IO;
 using System.Linq;
 using Assets.Scripts.BrickIt;
 using BrickIt.Actors;
@@ -177,5 +179,21 @@ public class GameTests
         Assert.Equal(new[] { "Board 1", "Board 2", "Board 3", "Board 4" }, levels.Select(level => level.Name));
         Assert.Equal(new[] { 60, 240, 300, 360 }, levels.Select(level => level.Layer.Length));
         Assert.DoesNotContain(levels.SelectMany(level => level.Layer), tile => tile == null);
+
+        // Keys are read in any case.
+        string content = Path.Combine(AppContext.BaseDirectory, "Resources", "Content");
+        string settings = File.ReadAllText(Path.Combine(content, "settings.txt"));
+        File.WriteAllText(Path.Combine(content, "Levels", "capitals.txt"), "[LevelInfo]\nName=Capitals\nSize=2,1\n[MainLayer]\n1,2\n");
+        File.AppendAllText(Path.Combine(content, "settings.txt"), "capitals\n");
+        try
+        {
+            loader.InitializeLevels();
+        }
+        finally
+        {
+            File.WriteAllText(Path.Combine(content, "settings.txt"), settings);
+            File.Delete(Path.Combine(content, "Levels", "capitals.txt"));
+        }
+        Assert.Equal(new[] { "1", "2" }, loader.GetLevels()[4].Layer);
     }
 }

@@ -1,8 +1,10 @@
 using System;
+using System.Collections.Generic;
 using System.Diagnostics;
 using System.IO;
 using System.Linq;
 using BrickIt.Controllers;
+using BrickIt.Model;
 using UnityEngine;
 using Xunit;
 
@@ -149,6 +151,13 @@ public class HostTests
         Assert.Contains("row 2: 50 - Ann", screens[0]);
         Assert.DoesNotContain("Bob", screens[0]);
         Assert.DoesNotContain("NEW HIGHSCORE", screens[0]);
+
+        // A list of one score shows it.
+        Fresh.State();
+        PlayerPrefs.FilePath = Path.Combine(_folder, "PlayerPrefs.txt");
+        HighscoreController.SaveHighScore(new List<HighScore> { new HighScore(900, "Zed") });
+        PlayerPrefs.FilePath = null;
+        Assert.Contains("row 2: 900 - Zed", Host("tile 0", "frames 2", "show")[0]);
     }
 
     [Fact]

@@ -1,4 +1,5 @@
 using System.Linq;
+using System.Threading;
 using BrickIt.Actors;
 using BrickIt.Controllers;
 using BrickIt.Model;
@@ -41,13 +42,17 @@ public class PowerUpTests
                 Assert.Equal(2, balls);
                 break;
             case ItemType.Expand:
+                // The paddle keeps its centre: 100 px wide at 460 becomes 120 px wide at 450.
                 Assert.Equal(PaddleSize.Extralarge, game.Paddle.Size);
+                Assert.Equal(450, game.Paddle.Position.X);
                 break;
             case ItemType.Shrink:
                 Assert.Equal(PaddleSize.Normal, game.Paddle.Size);
+                Assert.Equal(470, game.Paddle.Position.X);
                 break;
             case ItemType.SpawnMultipleBalls:
-                Assert.Equal(5, balls);
+                Assert.Equal(9, balls);
+                Assert.Contains(ObjectManager.GetBalls(), b => b.Enabled && b.Velocity.X < 0);
                 break;
             case ItemType.KillSelf:
                 Assert.Equal(2, game.PlayerInfo.LivesLeft());
@@ -58,6 +63,7 @@ public class PowerUpTests
                 break;
             case ItemType.MiniPaddle:
                 Assert.Equal(PaddleSize.Small, game.Paddle.Size);
+                Assert.Equal(480, game.Paddle.Position.X);
                 break;
             case ItemType.ExtraLife:
                 Assert.Equal(4, game.PlayerInfo.LivesLeft());
@@ -75,6 +81,10 @@ public class PowerUpTests
                 break;
             case ItemType.FireBall:
                 Assert.Equal(State.Firey, ball.State);
+                // A second one restarts the 25 s countdown, which then runs at one second a second.
+                ItemController.ExecuteAction(type, game);
+                Thread.Sleep(1500);
+                Assert.Equal(24, ball.EffectTime);
                 break;
             case ItemType.BlowUpBricks:
                 Assert.DoesNotContain(game.Mylevel.Bricks, b => b.Type == BrickType.Explosive && b.Enabled);

@@ -108,6 +108,11 @@ namespace BrickIt.Actors
         {
             State = State.Firey;
             EffectTime = seconds;
+            // A running countdown is stopped first, so a second power-up does not add a timer.
+            if (effectTimer != null)
+            {
+                effectTimer.Stop();
+            }
             effectTimer = new Timer(1000);
             effectTimer.Elapsed += new System.Timers.ElapsedEventHandler(EffectTimerOnTick);
             effectTimer.Start();
@@ -535,6 +540,7 @@ namespace BrickIt.Actors
 
         public void MakeLarger()
         {
+            var previousWidth = Texture2DController.PaddleTex[Size.GetHashCode()].SourceRect.Width;
             // Steps one size up, and Biggest stays Biggest. Ball positions are re-checked after
             // every size change.
             if (Size.Equals(PaddleSize.Small))
@@ -548,12 +554,13 @@ namespace BrickIt.Actors
             else if (Size.Equals(PaddleSize.Huge))
                 Size = PaddleSize.Biggest;
 
-            Position.X += (Texture2DController.PaddleTex[0].SourceRect.Width - Texture2DController.PaddleTex[Size.GetHashCode()].SourceRect.Width) / 2;
+            Position.X += (previousWidth - Texture2DController.PaddleTex[Size.GetHashCode()].SourceRect.Width) / 2;
             _arkanoidGame.CheckBallPositions();
         }
 
         public void MakeSmaller()
         {
+            var previousWidth = Texture2DController.PaddleTex[Size.GetHashCode()].SourceRect.Width;
             if (Size.Equals(PaddleSize.Biggest))
                 Size = PaddleSize.Huge;
             else if (Size.Equals(PaddleSize.Huge))
@@ -565,7 +572,7 @@ namespace BrickIt.Actors
             else if (Size.Equals(PaddleSize.Normal))
                 Size = PaddleSize.Small;
 
-            Position.X += (Texture2DController.PaddleTex[0].SourceRect.Width - Texture2DController.PaddleTex[Size.GetHashCode()].SourceRect.Width) / 2;
+            Position.X += (previousWidth - Texture2DController.PaddleTex[Size.GetHashCode()].SourceRect.Width) / 2;
             _arkanoidGame.CheckBallPositions();
         }
 
@@ -578,8 +585,9 @@ namespace BrickIt.Actors
 
         public void MiniPaddle()
         {
+            var previousWidth = Texture2DController.PaddleTex[Size.GetHashCode()].SourceRect.Width;
             Size = PaddleSize.Small;
-            Position.X += (Texture2DController.PaddleTex[0].SourceRect.Width - Texture2DController.PaddleTex[Size.GetHashCode()].SourceRect.Width) / 2;
+            Position.X += (previousWidth - Texture2DController.PaddleTex[Size.GetHashCode()].SourceRect.Width) / 2;
             _arkanoidGame.CheckBallPositions();
         }
 

@@ -1,4 +1,5 @@
 using System;
+using System.Runtime.CompilerServices;
 using Microsoft.Xna.Framework;
 using Microsoft.Xna.Framework.Content;
 using Microsoft.Xna.Framework.Graphics;
@@ -6,7 +7,7 @@ using Microsoft.Xna.Framework.Graphics;
 namespace BrickIt.Controllers {
     /// <summary>
     /// Frames advance on System.Timers threads, not the game loop. GetTexture reads Textures at the
-    /// current frame.
+    /// current frame; it and the ticks are synchronized, so it never sees a frame mid-update.
     /// </summary>
     public class AnimatedSpriteController {
         public struct AnimInfo {
@@ -21,7 +22,7 @@ namespace BrickIt.Controllers {
         }
 
         public Animation[] AnimationList;
-        public Texture2D GetTexture => Textures[_currFrame];
+        public Texture2D GetTexture { [MethodImpl(MethodImplOptions.Synchronized)] get => Textures[_currFrame]; }
 
         public Rectangle Rect;
         public Rectangle SourceRect;
@@ -88,6 +89,7 @@ namespace BrickIt.Controllers {
             _currFrame = AnimationList[animID].AnimInfo.Start;
         }
 
+        [MethodImpl(MethodImplOptions.Synchronized)]
         private void AnimTimerTick(object sender, System.Timers.ElapsedEventArgs elapsedEventArgs) {
             // Falls back to entry 0 when the current animation starts at 0 but entry 0 does not.
             if (_currentAnimation.AnimInfo.Start == 0 && AnimationList != null && AnimationList[0].AnimInfo.Start != 0) {
@@ -105,6 +107,8 @@ namespace BrickIt.Controllers {
                         _animTimer.Stop();
                     }
                     if (_usePauseTimer) {
+                        // The pause holds the last frame, as the back and forth turn below does.
+                        _currFrame = _currentAnimation.AnimInfo.End - 1;
                         _animTimer.Stop();
                         _pauseTimer.Start();
                     }
@@ -135,8 +139,10 @@ namespace BrickIt.Controllers {
         }
 
         /// <summary>
-        /// The count runs 0, 1, 2, so the reset first happens on the third tick.
+        /// The count runs 0, 1, 2, so the reset first happens on the third tick, and the animation
+        /// resumes.
         /// </summary>
+        [MethodImpl(MethodImplOptions.Synchronized)]
         private void PauseTimerTick(object sender, System.EventArgs eArgs) {
             if (_pauseTime > 1) {
                 if (_currentAnimation.AnimInfo.BBackAndForth)
@@ -145,7 +151,7 @@ namespace BrickIt.Controllers {
                     _currFrame = _currentAnimation.AnimInfo.Start;
 
                 _pauseTimer.Stop();
-                _animTimer.Stop();
+                _animTimer.Start();
 
                 _pauseTime = 0;
             }

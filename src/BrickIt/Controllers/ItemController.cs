@@ -229,7 +229,7 @@ namespace BrickIt.Controllers
                 {
                     newBall.MakeBallFirey(split.EffectTime);
                 }
-                var num = Random.Next(0, 4);
+                var num = Random.Next(0, 5);
 
                 switch (num)
                 {
@@ -254,7 +254,7 @@ namespace BrickIt.Controllers
 
         private static void SplitMultiBall(Ball split)
         {
-            for (var i = 0; i < 4; i++)
+            for (var i = 0; i < 8; i++)
             {
                 var newBall = ObjectManager.AddBall();
 
@@ -284,13 +284,13 @@ namespace BrickIt.Controllers
                         case 4:
                             newBall.Velocity.X = newBall.Velocity.X - 2;
                             break;
-                        case 6:
+                        case 5:
                             newBall.Velocity.X = newBall.Velocity.X - 4;
                             break;
-                        case 7:
+                        case 6:
                             newBall.Velocity.X = newBall.Velocity.X - 6;
                             break;
-                        case 8:
+                        case 7:
                             newBall.Velocity.X = newBall.Velocity.X - 8;
                             break;
                     }
@@ -341,7 +341,7 @@ namespace BrickIt.Controllers
                 game.ExplosionController.SpanExplosionForBrickType(brickInfo);
                 game.BrickHit(brickInfo, true);
                 CheckItemSpawnTime(brickInfo.Position, game, true);
-                DiamondController.CheckDiamondSpawn(thisBrick.Position, true);
+                DiamondController.CheckDiamondSpawn(brickInfo.Position, true);
 
                 switch (brickInfo.Type)
                 {

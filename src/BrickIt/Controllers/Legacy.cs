@@ -52,8 +52,8 @@ namespace BrickIt.Controllers
                             {
                                 // Lowercased because it is used as the file name.
                                 levelNames[levels] = data.ToLower();
+                                levels++;
                             }
-                            levels++;
                         }
                     }
                 }
@@ -100,10 +100,11 @@ namespace BrickIt.Controllers
                             {
                                 data.ToLower();
                                 data.Trim();
-                                // Recognised keys are "size" and "name". Any other key is ignored.
+                                // Recognised keys are "size" and "name", in any case. Any other key is
+                                // ignored.
                                 var strSplits = data.Split('=');
 
-                                switch (strSplits[0])
+                                switch (strSplits[0].ToLower())
                                 {
                                     case "size":
                                         var sizeXY = strSplits[1].Split(',');
@@ -634,8 +635,8 @@ internal class DrawStringCall
 }
 
 /// <summary>
-/// The first instance claims _instance and survives scene loads. A later instance returns without
-/// replacing it.
+/// The first instance claims _instance and survives scene loads. A later instance destroys its own
+/// object without replacing it.
 /// </summary>
 public class GameMusic : UnityEngine.MonoBehaviour
 {
@@ -650,6 +651,7 @@ public class GameMusic : UnityEngine.MonoBehaviour
     {
         if (_instance != null && _instance != this)
         {
+            Destroy(gameObject);
             return;
         }
         _instance = this;

@@ -25,7 +25,7 @@ namespace BrickIt.Controllers
             BrickSize = brickSize;
             _myGame = game;
             Cols = _myGame.ScreenSize.X / BrickSize.X;
-            Rows = _myGame.ScreenSize.X / BrickSize.X;
+            Rows = _myGame.ScreenSize.Y / BrickSize.Y;
         }
 
         public void LoadBricksToArrayAndSetBricksLeft()
