@@ -88,7 +88,7 @@ namespace BrickIt
             return new Vector2(brickID % columns * size.X, TopMargin + brickID / columns * size.Y);
         }
 
-        private Rectangle PaddleRect
+        internal Rectangle PaddleRect
         {
             get { return Texture2DController.PaddleTex[(int)Paddle.Size].SourceRect; }
         }

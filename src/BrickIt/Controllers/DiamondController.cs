@@ -39,12 +39,10 @@ namespace BrickIt.Controllers
         private static void CheckDiamondCollision (Diamond diamond, GamePage game)
         {
             var type = (int) diamond.Type;
+            var size = new Vector2(Texture2DController.Diamonds[type].Width, Texture2DController.Diamonds[type].Height);
             if (diamond.Enabled &&
                 game.Paddle != null &&
-                diamond.Position.X < game.Paddle.Position.X + Texture2DController.PaddleTex[(int) game.Paddle.Size].SourceRect.Width &&
-                diamond.Position.X + Texture2DController.Diamonds[type].Width > game.Paddle.Position.X &&
-                diamond.Position.Y < game.Paddle.Position.Y + Texture2DController.PaddleTex[(int) game.Paddle.Size].SourceRect.Height &&
-                diamond.Position.Y + Texture2DController.Diamonds[type].Height > game.Paddle.Position.Y)
+                GamePage.Overlaps(diamond.Position, size, game.Paddle.Position, game.PaddleRect.Width, game.PaddleRect.Height))
             {
                 diamond.Enabled = false;
                 game.PlayerInfo.Score += (uint) ((type + 1) * 100);

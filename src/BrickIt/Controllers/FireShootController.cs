@@ -32,7 +32,7 @@ namespace BrickIt.Controllers
                 return;
 
             var paddle = _game.Paddle;
-            float paddleWidth = Texture2DController.PaddleTex[(int) paddle.Size].SourceRect.Width;
+            float paddleWidth = _game.PaddleRect.Width;
             float y = paddle.Position.Y - Texture2DController.ShootFire.Height;
 
             ObjectManager.AddFire(new Vector2(paddle.Position.X, y), ShotSpeed);
