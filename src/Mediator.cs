@@ -26,25 +26,25 @@ public class Mediator : MonoBehaviour {
             welcomeScreen_Featured.TileClick
                 += new System.EventHandler<TileClickEventArgs>(welcomeScreen_Featured_TileClick);
         }
-		List<CompletedLevels> blah = LevelsCompletedController.CompletedLevels;
+		List<CompletedLevels> completedLevels = LevelsCompletedController.CompletedLevels;
 		// On a first run, level 0 is marked complete so that board 1 is playable.
-		if(blah.Count <= 0) 
+		if(completedLevels.Count <= 0) 
 			LevelsCompletedController.ForceLevelComplete(0);
 		
 		// Tile i+1 shows board i+1; tile 0 is left as is.
 		for(int i = 0; i < welcomeScreen_Featured.Tiles.Count-1; i++){
-			LiveTile temp = welcomeScreen_Featured.Tiles[i+1];
+			LiveTile tile = welcomeScreen_Featured.Tiles[i+1];
 			
 			string tileTitle = GetBoardText(i+1);
 			
-			temp.Counter = tileTitle;
+			tile.Counter = tileTitle;
 			
 			string imageName = GetBoardImage(i+1);
 			
-			Texture2D[] tempList = {
+			Texture2D[] backImages = {
   				(Texture2D)Resources.Load(imageName)
 			};
-			temp.BackImages = tempList;
+			tile.BackImages = backImages;
 		}
 	}
 

@@ -6,12 +6,12 @@ public class MusicManager : MonoBehaviour {
 	
 	public void Awake() {
 		// Get the music object and make a reference to it        
-		GameObject temp = GameObject.Find("Game Music");
+		GameObject gameMusic = GameObject.Find("Game Music");
 	    // NewMusic is set only when no clip is loaded, so a track already assigned stays.
-	    if(temp.audio.clip == null){
+	    if(gameMusic.audio.clip == null){
 
 	        //Set the new sounds
-	        temp.audio.clip = NewMusic;
+	        gameMusic.audio.clip = NewMusic;
 	    }
 	}
 
@@ -25,9 +25,9 @@ public class MusicManager : MonoBehaviour {
 			// Without a "Game Music" object, Find returns null and the exception is swallowed, so
 			// no music plays.
 			try {
-				GameObject temp = GameObject.Find("Game Music");
-				if(temp.audio.isPlaying == false){
-					temp.audio.Play();
+				GameObject gameMusic = GameObject.Find("Game Music");
+				if(gameMusic.audio.isPlaying == false){
+					gameMusic.audio.Play();
 				}
 			}
 			catch {
@@ -38,9 +38,9 @@ public class MusicManager : MonoBehaviour {
 	
 	public static void StopMusic() {
 		try {
-			GameObject temp = GameObject.Find("Game Music");
+			GameObject gameMusic = GameObject.Find("Game Music");
 			// Pause keeps the playback position, so StartMusic resumes from there.
-			temp.audio.Pause();
+			gameMusic.audio.Pause();
 		}
 		catch {
 			// Do nothing

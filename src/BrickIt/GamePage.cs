@@ -206,7 +206,7 @@ namespace BrickIt
             if (brick.Metal && brick.Enabled)
                 return;
 
-            ExplosionController.SpanExplosionForBrickType(brick);
+            ExplosionController.SpawnExplosionForBrickType(brick);
             ItemController.CheckItemSpawnTime(brick.Position, this);
             DiamondController.CheckDiamondSpawn(brick.Position, false);
             PlayerInfo.Score += 50;
@@ -224,7 +224,7 @@ namespace BrickIt
         public void CheckEndGame()
         {
             Mylevel.SetBricksDestroyed();
-            if (Mylevel.BricksDestoryed >= Mylevel.LevelCount)
+            if (Mylevel.BricksDestroyed >= Mylevel.BrickCount)
                 ClearLevel();
         }
 
@@ -249,7 +249,7 @@ namespace BrickIt
         /// </summary>
         public void CheckForGameOver()
         {
-            PlayerInfo.NumLives++;
+            PlayerInfo.LivesUsed++;
             if (PlayerInfo.LivesLeft() > 0)
             {
                 Paddle.ResetPaddleOnDeath();

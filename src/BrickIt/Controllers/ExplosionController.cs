@@ -22,7 +22,7 @@ namespace BrickIt.Controllers
         /// <summary>
         /// Reuses a finished burst, or adds one when all are live.
         /// </summary>
-        public void SpanExplosionForBrickType(Brick brick)
+        public void SpawnExplosionForBrickType(Brick brick)
         {
             var explosion = _explosions.FirstOrDefault(e => !e.BEnabled);
             if (explosion == null)

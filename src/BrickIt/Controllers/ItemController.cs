@@ -338,7 +338,7 @@ namespace BrickIt.Controllers
 
             foreach (var brickInfo in bricksToCheck)
             {
-                game.ExplosionController.SpanExplosionForBrickType(brickInfo);
+                game.ExplosionController.SpawnExplosionForBrickType(brickInfo);
                 game.BrickHit(brickInfo, true);
                 CheckItemSpawnTime(brickInfo.Position, game, true);
                 DiamondController.CheckDiamondSpawn(brickInfo.Position, true);

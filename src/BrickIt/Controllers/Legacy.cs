@@ -249,21 +249,21 @@ namespace BrickIt.Model
     {
         public int Lives;
         public uint Score;
-        public int NumLives;
+        public int LivesUsed;
 
         public PlayerInfo(int totalLives)
         {
-            NumLives = 0;
+            LivesUsed = 0;
             Score = 0;
             Lives = totalLives;
         }
 
         /// <summary>
-        /// Lives is the total granted and NumLives the number used. For example, 3 and 1 leave 2.
+        /// Lives is the total granted. For example, 3 with 1 used leave 2.
         /// </summary>
         public int LivesLeft()
         {
-            return Lives - NumLives;
+            return Lives - LivesUsed;
         }
     }
 

@@ -10,8 +10,8 @@ namespace BrickIt.Controllers
 {
     public class LevelController
     {
-        public int BricksDestoryed;
-        public int LevelCount;
+        public int BricksDestroyed;
+        public int BrickCount;
         public Point BrickSize;
         public List<Brick> TempBricks;
         public Brick[] Bricks;
@@ -40,12 +40,12 @@ namespace BrickIt.Controllers
 
             // Count breakable bricks
             SetBricksDestroyed();
-            LevelCount = Bricks.Count();
+            BrickCount = Bricks.Count();
         }
 
         public void SetBricksDestroyed()
         {
-            BricksDestoryed =
+            BricksDestroyed =
                 Bricks.Count(
                     t =>
                         t == null || t.Type == BrickType.Empty || !t.Enabled || t.Type == BrickType.Invisible ||
