@@ -119,16 +119,16 @@ public class MainGame : MonoBehaviour {
 	                        case BrickIt.Model.BrickType.GreenLight:
 	                        case BrickIt.Model.BrickType.GreenDark:
 	                        case BrickIt.Model.BrickType.LightRed:
-	                            texb = (Texture2D)Texture2DController.BrickTex[brick.TypeAsInt].UnityTexture;
+	                            texb = Texture2DController.BrickTex[brick.TypeAsInt].UnityTexture;
 	                            break;
 	                        case BrickIt.Model.BrickType.Explosive:
 	                            // Explosive bricks show the current frame of their animation.
-	                            texb = (Texture2D)brick._animatedSprite.GetTexture.UnityTexture;
+	                            texb = brick._animatedSprite.GetTexture.UnityTexture;
 	                            break;
             
 	                        case BrickIt.Model.BrickType.Invisible:
 	                            if (!brick.Invisible)
-	                                texb = (Texture2D) Texture2DController.BrickTex[brick.TypeAsInt].UnityTexture;
+	                                texb = Texture2DController.BrickTex[brick.TypeAsInt].UnityTexture;
 	                            else
 	                                continue;
 	                            break;
@@ -140,8 +140,8 @@ public class MainGame : MonoBehaviour {
                 
                         float x = brick.Position.X;
                         float y = brick.Position.Y;
-                        float width = (float)texb.width;
-                        float height = (float)texb.height;
+                        float width = texb.width;
+                        float height = texb.height;
                 		
 						GUI.color = Color.white;
 						// _rect spans the whole texture (0..1), so bricks draw at native texture
@@ -159,8 +159,8 @@ public class MainGame : MonoBehaviour {
                     x -= call.Origin.X;
                     y -= call.Origin.Y;
                     
-                    float width = (float)call.Texture2D.UnityTexture.width;
-                    float height = (float)call.Texture2D.UnityTexture.height;
+                    float width = call.Texture2D.UnityTexture.width;
+                    float height = call.Texture2D.UnityTexture.height;
                     // The Color vector's X, Y, Z and W map to red, green, blue and alpha.
                     _color.r = call.Color.X;
                     _color.g = call.Color.Y;

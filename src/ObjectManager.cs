@@ -29,22 +29,19 @@ public static class ObjectManager {
         _items = new Item[4];
 		
         for (int i = 0; i < 4; i++) {
-            Item item = new Item();
-            _items[i] = item;
+            _items[i] = new Item();
         }
         
         _diamonds = new Diamond[3];
 		
         for (int i = 0; i < 3; i++) {
-            Diamond item = new Diamond();
-            _diamonds[i] = item;
+            _diamonds[i] = new Diamond();
         }
         
         _fires = new ShootFire[20];
 		
         for (int i = 0; i < 20; i++) {
-            ShootFire fire = new ShootFire();
-            _fires[i] = fire;
+            _fires[i] = new ShootFire();
         }
 	}
 

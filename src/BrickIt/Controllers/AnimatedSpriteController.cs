@@ -93,7 +93,6 @@ namespace BrickIt.Controllers {
         private void AnimTimerTick(object sender, System.Timers.ElapsedEventArgs elapsedEventArgs) {
             // Falls back to entry 0 when the current animation starts at 0 but entry 0 does not.
             if (_currentAnimation.AnimInfo.Start == 0 && AnimationList != null && AnimationList[0].AnimInfo.Start != 0) {
-                _currentAnimation = new Animation();
                 _currentAnimation = AnimationList[0];
             }
 

@@ -43,9 +43,8 @@ namespace Microsoft.Xna.Framework.Content
 		
 		private Microsoft.Xna.Framework.Graphics.Texture2D LoadTexture2D (string asset)
 		{
-			UnityEngine.Texture2D texture = new UnityEngine.Texture2D (2, 2);
 			// Resources.Load returns null for a missing asset, and the wrapper then holds null.
-			texture = (UnityEngine.Texture2D)Resources.Load (asset); 
+			UnityEngine.Texture2D texture = (UnityEngine.Texture2D)Resources.Load (asset);
 			return new Microsoft.Xna.Framework.Graphics.Texture2D (texture);
 		}
 		
