@@ -19,7 +19,7 @@ public static class ObjectManager {
     public static void Initialize() {
         _balls = new Ball[20];
 		
-        for (int i = 0; i < 20; i++) {
+        for (int i = 0; i < _balls.Length; i++) {
             Ball ball = new Ball();
             ball.Enabled = false;
             ball.Launched = false;
@@ -28,19 +28,19 @@ public static class ObjectManager {
         
         _items = new Item[4];
 		
-        for (int i = 0; i < 4; i++) {
+        for (int i = 0; i < _items.Length; i++) {
             _items[i] = new Item();
         }
         
         _diamonds = new Diamond[3];
 		
-        for (int i = 0; i < 3; i++) {
+        for (int i = 0; i < _diamonds.Length; i++) {
             _diamonds[i] = new Diamond();
         }
         
         _fires = new ShootFire[20];
 		
-        for (int i = 0; i < 20; i++) {
+        for (int i = 0; i < _fires.Length; i++) {
             _fires[i] = new ShootFire();
         }
 	}

@@ -72,7 +72,7 @@ namespace BrickIt.Controllers {
 
             // Every controller gets the same sixteen frames, explosive_block_1 to _16, in Textures
             // 0 to 15. Only timing and AnimationTex differ.
-            for(int i = 0 ; i < 7 ; i++) {
+            for(int i = 0 ; i < AnimatedBricks.Length ; i++) {
                 for(int x = 1 ; x < 17 ; x++) {
                     AnimatedBricks[i].Textures[x-1] = content.Load<Texture2D>(string.Format("textures\\explosive_block_{0}", x));
                 }

@@ -48,7 +48,7 @@ namespace BrickIt.Controllers
                         // line names one level, and its position becomes the level index.
                         if (!string.IsNullOrEmpty(data) && (!data.StartsWith("/") && !data.StartsWith("[")))
                         {
-                            if (levels < 99)
+                            if (levels < levelNames.Length)
                             {
                                 // Lowercased because it is used as the file name.
                                 levelNames[levels] = data.ToLower();
@@ -438,11 +438,10 @@ namespace BrickIt.Controllers
 
         private void ApplyDrag(int particleID)
         {
-            // The 0.7 threshold matches MinSpeed. Once both axes are within ±0.7, the particle
-            // stops slowing, and Draw neither shows nor counts it. With a decay of 0.98, a speed
-            // of 5 drops to 0.7 after about 98 updates.
-            if ((_velocity[particleID].X > 0.7f) || (_velocity[particleID].X < -0.7f) ||
-                (_velocity[particleID].Y > 0.7f) || (_velocity[particleID].Y < -0.7f))
+            // Once both axes are within ±MinSpeed, the particle stops slowing, and Draw neither shows
+            // nor counts it. With a decay of 0.98, a speed of 5 drops to MinSpeed after about 98 updates.
+            if ((_velocity[particleID].X > MinSpeed) || (_velocity[particleID].X < -MinSpeed) ||
+                (_velocity[particleID].Y > MinSpeed) || (_velocity[particleID].Y < -MinSpeed))
             {
                 _velocity[particleID].X *= _speedDecay;
                 _velocity[particleID].Y *= _speedDecay;
@@ -468,8 +467,8 @@ namespace BrickIt.Controllers
                 _particlesLeft = 0;
                 for (int i = 0; i < _amount; i++)
                 {
-                    if ((_velocity[i].X > 0.7f) || (_velocity[i].X < -0.7f) || (_velocity[i].Y > 0.7f) ||
-                        (_velocity[i].Y < -0.7f))
+                    if ((_velocity[i].X > MinSpeed) || (_velocity[i].X < -MinSpeed) || (_velocity[i].Y > MinSpeed) ||
+                        (_velocity[i].Y < -MinSpeed))
                     {
                         // Fading runs in Draw rather than Update, and it stops while paused. At
                         // 0.04 per draw, alpha goes from 1 to 0 in 25 draws.
@@ -558,7 +557,7 @@ namespace BrickIt.Controllers
                 ParticleTex[i] = content.Load<Texture2D>("textures\\particle0" + i.ToString());
             }
             Diamonds = new Texture2D[4];
-            for (int i = 0; i < ParticleTex.Length; i++)
+            for (int i = 0; i < Diamonds.Length; i++)
             {
                 Diamonds[i] = content.Load<Texture2D>("textures\\diamond0" + i.ToString());
             }
