@@ -17,7 +17,7 @@ namespace BrickIt.Controllers
         {
             if (game.PlayerInfo != null)
             {
-                 for (var i = 0; i < (game.PlayerInfo.Lives - game.PlayerInfo.LivesUsed); i++)
+                 for (var i = 0; i < game.PlayerInfo.LivesLeft(); i++)
                  {
                     Vector2 drawLocation = new Vector2(15 + (Texture2DController.BallTex[0].Width + 5) * i, 50);
                     spriteBatch.Draw(Texture2DController.BallTex[0], drawLocation, Color.White);

@@ -259,7 +259,7 @@ namespace BrickIt.Model
         }
 
         /// <summary>
-        /// Lives is the total granted. For example, 3 with 1 used leave 2.
+        /// Lives is the total granted. For example, 3 with 1 used leaves 2.
         /// </summary>
         public int LivesLeft()
         {
