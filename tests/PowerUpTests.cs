@@ -83,7 +83,11 @@ public class PowerUpTests
                 Assert.Equal(State.Firey, ball.State);
                 // A second one restarts the 25 s countdown, which then runs at one second a second.
                 ItemController.ExecuteAction(type, game);
-                Thread.Sleep(1500);
+                Assert.Equal(25, ball.EffectTime);
+                // The timer thread may start late on a busy machine: wait for the first tick, then
+                // well short of the next, so only a second countdown could have taken another.
+                Assert.True(SpinWait.SpinUntil(() => ball.EffectTime < 25, 10000));
+                Thread.Sleep(300);
                 Assert.Equal(24, ball.EffectTime);
                 break;
             case ItemType.BlowUpBricks:
